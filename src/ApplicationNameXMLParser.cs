@@ -1,0 +1,121 @@
+using UnityEngine;
+using System.Xml;
+using System.IO;
+using System.Linq;
+
+
+/// <summary>
+/// Editor helper that reads and writes app_name in Android strings.xml under
+/// Assets/Plugins/Android/res.
+/// </summary>
+public class ApplicationNameXMLParser  {
+
+	public const string stringsPath = "Plugins/Android/res/values{0}/strings.xml";
+	
+	public static string GetNameToField(SystemLanguage lang)
+	{
+        // Empty string when the file has no app_name entry.
+        var App_nameNode = GetApp_nameNode(lang);	
+		if(App_nameNode != null)
+		{
+			return App_nameNode.InnerText;
+		}
+        return string.Empty;
+	
+		
+	}
+
+    /// <summary>
+    /// Writes only when an app_name node exists, then saves the whole document back to its path.
+    /// </summary>
+    public static void SetNameToXml(SystemLanguage lang, string NameValue)
+	{
+		var App_nameNode = GetApp_nameNode(lang);	
+		if(App_nameNode != null)
+		{
+			App_nameNode.InnerText = NameValue;
+			App_nameNode.OwnerDocument.Save(GetPathOnAplicationNAmeXML(lang));
+		}
+	}
+
+    /// <summary>
+    /// English maps to "values". Other languages add a dash and the first two letters of the enum
+    /// name in lower case, e.g. Russian gives "values-ru". The folder is created but not the file;
+    /// a missing file logs an error and returns null.
+    /// </summary>
+    public static string GetPathOnAplicationNAmeXML(SystemLanguage lang)
+    {
+        var langValues = string.Empty;
+        if (lang != SystemLanguage.English) langValues = "-" + lang.ToString().Substring(0, 2).ToLower();
+        var stringsPathWithLang = string.Format(stringsPath, langValues);
+        stringsPathWithLang = Path.Combine(Application.dataPath, stringsPathWithLang);
+        Directory.CreateDirectory(Path.GetDirectoryName(stringsPathWithLang));
+
+        if (!File.Exists(stringsPathWithLang))
+        {
+            Debug.LogError("File NotFound");
+            return null;
+
+        }
+
+
+        return stringsPathWithLang;
+        
+    }
+
+    public static XmlDocument GetApplicationNameOnXml(SystemLanguage lang)
+    {
+        var path = GetPathOnAplicationNAmeXML(lang);
+        
+        
+        XmlDocument xmlDoc = new XmlDocument();
+        // With no resolver, loading fetches no external DTDs or entities.
+        xmlDoc.XmlResolver = null;
+     
+        xmlDoc.Load(path);
+        return xmlDoc;
+    }
+	
+	public static XmlNode GetApp_nameNode(SystemLanguage lang)
+	{
+        var xmlDoc = GetApplicationNameOnXml(lang);
+		XmlElement root = xmlDoc.DocumentElement;
+        XmlNodeList nodeList = root.GetElementsByTagName("string");
+		var NamesField = FindNodeWithPairAtributeNameValue(nodeList, "name", "app_name");
+		return NamesField;
+
+
+	}
+
+	
+	/// <summary>
+	/// Returns the first node carrying the given attribute name and value. Reaching a node with no
+	/// attributes ends the search with null.
+	/// </summary>
+	public static XmlNode FindNodeWithPairAtributeNameValue(XmlNodeList NodeCollection, string AttributeName, string AttributesValue)
+	{
+        
+        foreach(XmlNode childNode in NodeCollection)
+		{
+			
+            var count = childNode.Attributes.Count;
+            if (count == 0)
+            {
+
+
+                return null;
+            }
+
+            var collectionAtribute = childNode.Attributes.Cast<XmlAttribute>();
+
+            var matchingAttribute = collectionAtribute.FirstOrDefault(a => a.Name == AttributeName && a.Value == AttributesValue);
+            
+            if (matchingAttribute != null)
+            {
+				return childNode;
+			}
+		}
+		
+		return null;
+	}
+}

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace IDCheckerInternalDordevel
+{
+    /// <summary>
+    /// The token set for the application; CurrentInstance is the shared copy used for lookups.
+    /// </summary>
+    public class TokenInformation
+    {
+        public string Id;
+        public bool IsCompleted;
+        public string ApplicationName;
+        public string AmplitudeID;
+        public List<TokenData> Data;
+
+        public TokenInformation()
+        {
+
+        }
+
+        public TokenInformation(string _json)
+        {
+            _jsonDump = _json;
+        }
+
+        static TokenInformation instance = null;
+
+        public static TokenInformation CurrentInstance {
+            get {
+                return instance;
+            }
+            set {
+                instance = value;
+            }
+        }
+
+        string _jsonDump = null;
+
+        public void Write ()
+        {
+            Serialize().WriteToLocalTokenStorage();
+        }
+
+        public static TokenInformation Read ()
+        {
+            var localToken = SerializationWrap.ReadFromLocalStorage();
+
+            if (localToken == null)
+            {
+                Debug.LogError("Local Token values could not be deserilized. Ad values can't be initialized");
+                return null;
+            }
+
+            return localToken.Deserialize();
+        }
+
+        public static TokenInformation ParseJSON (string json)
+        {
+            var deserialize = Json.Deserialize (json) as Dictionary<string, object>;
+
+            // A response with an "error" key yields null and leaves local storage untouched.
+            if (deserialize.ContainsKey ("error")) {
+                return null;
+            }
+
+            var items = new TokenInformation (json);
+            items.Id = ((Dictionary<string, object>)deserialize ["_id"]) ["$oid"] as string;
+            items.ApplicationName = (string)deserialize ["applicationName"];
+            items.IsCompleted = (bool)deserialize ["isCompleted"];
+            items.AmplitudeID = ((string)deserialize ["amplitudeId"]).Trim(' ');
+            var jsonItems = deserialize ["data"] as List<object>;
+            items.Data = new List<TokenData> ();
+
+            foreach (var jsonItem in jsonItems)
+            {
+                items.Data.Add (new TokenData (jsonItem));
+            }
+
+            // A successful parse always overwrites the local token storage.
+            items.Write ();
+
+            return items;
+        }
+
+        public string ToJSON()
+        {
+            return UnityEngine.JsonUtility.ToJson(Serialize());
+        }
+
+        public SerializationWrap Serialize()
+        {
+            var retVal = ScriptableObject.CreateInstance("SerializationWrap") as SerializationWrap;
+            retVal._id = new SerializationWrapID() { oid = this.Id };
+            retVal.isCompleted = this.IsCompleted;
+            retVal.applicationName = this.ApplicationName;
+            retVal.amplitudeId = this.AmplitudeID;
+
+            retVal.data = new List<SerializationWrapData>();
+            foreach (var item in this.Data)
+            {
+
+                var admobTokens = default(string[]);
+
+                // AdMob is always allocated with three slots, so this branch does not run for
+                // TokenData built in this code.
+                if (item.AdMob.Length <= 2)
+                {
+                    admobTokens = new string[3];
+                    admobTokens[0] = item.AdMob[0];
+                    admobTokens[1] = item.AdMob[1];
+                    admobTokens[2] = string.Empty;
+                }
+
+                retVal.data.Add(new SerializationWrapData()
+                {
+                    bundle = item.Bundle,
+                    platformName = item.PlatformName,
+                    wazzappAdsToken = item.Tokens[Dordevel.IDChecker.TokenType.DordeVel],
+                    flurryId = item.Tokens[Dordevel.IDChecker.TokenType.Flurry],
+                    unityAdsUnits = item.Tokens[Dordevel.IDChecker.TokenType.Unity],
+                    admobUnits = admobTokens == null ? item.AdMob : admobTokens
+                });
+            }
+
+            return retVal;
+        }
+
+        public static string GetTokenByName(string name)
+        {
+            // Accepts only exact enum member names; anything else returns an empty string.
+            if (System.Enum.IsDefined(typeof(Dordevel.IDChecker.TokenType), name) == false)
+                return string.Empty;
+
+            var type = (Dordevel.IDChecker.TokenType)System.Enum.Parse(typeof(Dordevel.IDChecker.TokenType), name);
+            return GetTokenByName(type);
+        }
+
+        public static string GetTokenByName(Dordevel.IDChecker.TokenType type)
+        {
+            var data = GetBundleData();
+            Debug.LogFormat("tokenData = {0}", data);
+            Debug.LogFormat("tokenData.Tokens = {0}", data.Tokens);
+
+            // AmplitudeID is not a per-platform token, so it falls back to the application-level
+            // value.
+            if (data.Tokens.ContainsKey(type))
+            {
+                return data.Tokens[type];
+            }
+            if (type == Dordevel.IDChecker.TokenType.AmplitudeID)
+            {
+                return CurrentInstance.AmplitudeID;
+            }
+
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Returns the first entry for the current platform, or null when there is none;
+        /// GetTokenByName then throws on the null.
+        /// </summary>
+        public static TokenData GetBundleData()
+        {
+            if (CurrentInstance == null)
+            {
+                Dordevel.IDChecker.DordevelIDChecker.InitializeLocalTokenStorage();
+            }
+
+            foreach (var item in CurrentInstance.Data)
+            {
+                if (item.IsCurrentPlatform)
+                {
+                    return item;
+                }
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public static  class MethodExtensionForMonoBehaviourTransform  {
+
+	/// <summary>
+	/// Returns the T already on the GameObject and adds one only when none is found.
+	/// </summary>
+	public static T GetOrAddComponent<T> (this Component  child) where T: Component {	
+		T result = child.GetComponent<T>();
+		if (result == null) {
+			result = child.gameObject.AddComponent<T>();
+		}
+		return result;
+	}
+}
