@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Dordevel.Social;
 using Dordevel;
 
 public class FuelWindow : MonoBehaviour

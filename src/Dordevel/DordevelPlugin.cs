@@ -139,7 +139,7 @@ namespace Dordevel
 	            if (EnableApplovin){
                     Debug.Log("AppLovin begin to load...");
 					AppLovin.InitializeSdk ();
-	                AppLovin.SetUnityAdListener ("UnityDordevelSDKPlugin");
+	                AppLovin.SetUnityAdListener (gameObject.name);
 	            }
 				
 				if (EnableInterstitials){

@@ -51,20 +51,18 @@ namespace IDCheckerInternalDordevel
                 Data.Add (changedData.Changed);
             }
 
-            // The second pass picks out platforms that exist only on the remote side and appends
-            // them to Combined.
+            // The second pass picks out platforms that exist only on the remote side: each is
+            // recorded as New, gets no DiffData entry, and is appended to Combined.
             foreach (var data in remote.Data)
             {
                 var localData = local.Data.Find ((IDCheckerInternalDordevel.TokenData tokenData) => {
                     return tokenData.PlatformName == data.PlatformName;
                 });
 
-                if (!localData.Equals (null))
+                if (localData != null)
                     continue;
 
                 Data.Add (ChangeType.New);
-                var changedData = new DiffTokenData (localData, data);
-                DiffData.Add (changedData);
                 Combined.Data.Add (data);
             }
         }

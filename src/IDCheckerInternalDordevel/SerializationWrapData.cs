@@ -11,7 +11,7 @@ namespace IDCheckerInternalDordevel
     {
         public String bundle;
         public String platformName;
-        public String telrifenAdsToken;
+        public String wazzappAdsToken;
         public String flurryId;
         public String[] admobUnits;
         public String unityAdsUnits;

@@ -58,7 +58,7 @@ namespace IDCheckerInternalDordevel
 
         public static TokenInformation ParseJSON (string json)
         {
-            var deserialize = Json.Deserialize (json) as Dictionary<string, object>;
+            var deserialize = Dordevel.Ads.Json.Deserialize (json) as Dictionary<string, object>;
 
             // A response with an "error" key yields null and leaves local storage untouched.
             if (deserialize.ContainsKey ("error")) {
@@ -149,7 +149,7 @@ namespace IDCheckerInternalDordevel
             {
                 return data.Tokens[type];
             }
-            if (type == Dordevel.IDChecker.TokenType.AmplitudeID)
+            if (type == Dordevel.IDChecker.TokenType.Amplitude)
             {
                 return CurrentInstance.AmplitudeID;
             }

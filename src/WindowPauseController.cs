@@ -1,0 +1,6 @@
+// The pause window of the fight scene.
+using UnityEngine;
+
+public class WindowPauseController : MonoBehaviour
+{
+}
