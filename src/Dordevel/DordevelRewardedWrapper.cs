@@ -199,11 +199,14 @@ namespace Dordevel
                 if (TryShowNetwork(_networksQueue[_currentNetwork % _networksQueue.Length]))
                 {
                     _currentNetwork++;
-                    break;
+                    return;
                 }
 
                 _currentNetwork++;
             }
+
+            // Nothing in the queue showed (a ready network may be outside it): not showing.
+            IsShowing = false;
         }
 
         private bool TryShowNetwork(AdNetwork network)

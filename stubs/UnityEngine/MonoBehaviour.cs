@@ -81,7 +81,7 @@ namespace UnityEngine
                     continue;
                 }
                 var y = top.Current;
-                if (y is IEnumerator e2) { stack.Push(e2); continue; }
+                if (y is IEnumerator e2 && !(y is CustomYieldInstruction)) { stack.Push(e2); continue; }
                 wait = y;
                 frame = Time.frameCount;
                 if (y is WaitForSeconds w) until = Time.time + w.seconds;
@@ -102,6 +102,7 @@ namespace UnityEngine
                         case WaitForSeconds _: return Time.time >= until;
                         case Coroutine c: return c.done;
                         case AsyncOperation a: return a.isDone;
+                        case CustomYieldInstruction c: return !c.keepWaiting;
                         default: return true;
                     }
             }
