@@ -9,9 +9,7 @@ public class FightSceneTests
 {
     public FightSceneTests()
     {
-        Host.Reset();
-        Constants.currentScene = 0;
-        WorldManager.restartHealthBonus = false;
+        Fight.Reset();
     }
 
     // The window waits inactive under the fight UI.

@@ -9,6 +9,14 @@ using static DroneCameraController;
 
 static class Fight
 {
+    // A fresh engine; the game's own statics that outlive a scene back to a first run.
+    public static void Reset()
+    {
+        Host.Reset();
+        Constants.currentScene = 0;
+        WorldManager.restartHealthBonus = false;
+    }
+
     public static WorldManager Mission(int n)
     {
         Example.Scenes.Register();
@@ -50,9 +58,7 @@ public class FightTests
 {
     public FightTests()
     {
-        Host.Reset();
-        Constants.currentScene = 0;
-        WorldManager.restartHealthBonus = false;
+        Fight.Reset();
     }
 
     [Fact]

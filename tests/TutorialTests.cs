@@ -8,9 +8,7 @@ public class TutorialTests
 {
     public TutorialTests()
     {
-        Host.Reset();
-        Constants.currentScene = 0;
-        WorldManager.restartHealthBonus = false;
+        Fight.Reset();
     }
 
     // The player pushes the stick once the first hint shows; the autopilot then flies to the first shot.
