@@ -40,7 +40,7 @@ public class CardsTests
     [Fact]
     public void CreateCard_MissionCompleteAlwaysGivesAndAddsACard()
     {
-        for (int i = 0; i < 50; i++)
+        for (int i = 0; i < 23; i++) // fewer than the 24 parts, so never all owned
         {
             var card = CardsWindow.CreateCard(false, true);
             Assert.InRange(card.Key, 1, 8);

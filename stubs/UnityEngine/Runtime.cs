@@ -77,7 +77,8 @@ namespace UnityEngine
         public static string dataPath { get; internal set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string identifier { get; internal set; } = "com.example.game";
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
-        public static string persistentDataPath => Path.Combine(Path.GetTempPath(), "unity-persistent", identifier);
+        // A folder that exists, as Unity's always does.
+        public static string persistentDataPath => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "unity-persistent", identifier)).FullName;
         public static bool isPlaying => true;
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         public static void Quit() => Debug.Log("Application.Quit");
