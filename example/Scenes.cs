@@ -28,6 +28,8 @@ namespace Example
 
         public static void Register()
         {
+            // AdColony's own configuration of the game's zones: the rewarded one rewards.
+            if (!AdColony.Ads.RewardedZones.Contains(AdcolonySettings.Instance.AdcolonyRewardedId)) AdColony.Ads.RewardedZones.Add(AdcolonySettings.Instance.AdcolonyRewardedId);
             Reg("Start", Start);
             Reg("UI", Hangar);
             for (int i = 0; i < Constants.missionScenes.Length; i++) { int n = i; Reg(Constants.missionScenes[i], () => Mission(n)); }

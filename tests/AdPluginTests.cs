@@ -148,10 +148,11 @@ public class AdPluginTests : IDisposable
     }
 
     [Fact]
-    public void Interstitial_QueueOrder_ExcludeSkipsOnce_ClosedFromDordevelAndAdmob()
+    public void Interstitial_QueueOrder_ExcludeSkipsOnce_ClosedFromDordevelAndAdmob_ToLateListenersToo()
     {
         var closed = 0;
-        var p = Ready(Make(Closed(), more: pl => pl.OnInterstitialAdClosed += () => closed++));
+        var p = Ready(Make(Closed()));
+        p.OnInterstitialAdClosed += () => closed++;
         p.ShowInterstitial();                      // DordevelAds
         p.ShowInterstitial();                      // AdMob
         p.ShowInterstitial(AdNetwork.UnityAds);    // Unity Ads skipped: Facebook
@@ -204,21 +205,23 @@ public class AdPluginTests : IDisposable
     [Fact]
     public void Rewarded_SkippedOrIncompleteGivesNoReward_AndNothingShownIsNotShowing()
     {
-        var p = Ready(Make(Serve("{\"interstitials\":[0],\"banners\":[1],\"rewarded\":[2,3]}", new List<string>())));
+        var p = Ready(Make(Serve("{\"interstitials\":[0],\"banners\":[1],\"rewarded\":[2,3,4,7]}", new List<string>())));
         var got = new List<bool>();
         Advertisement.Result = ShowResult.Skipped;
         p.ShowRewardedVideoAd(got.Add);            // Unity Ads, skipped: false at once
-        Vungle.CompletedView = false;
-        Vungle.LoadFails = true;
+        Vungle.CompletedView = AppLovin.RewardApproved = false;
+        Vungle.LoadFails = AdColony.Ads.LoadFails = AppLovin.LoadFails = true;
         p.ShowRewardedVideoAd(got.Add);            // Vungle, closed early: no callback; its reload fails
+        p.ShowRewardedVideoAd(got.Add);            // AdColony and AppLovin, closed without a reward: the same
+        p.ShowRewardedVideoAd(got.Add);
         Host.Step();
         Assert.Equal(new[] { false }, got);
-        Assert.Equal((1, 1), (Advertisement.Shown, Vungle.Shown));
+        Assert.Equal((1, 1, 1, 1), (Advertisement.Shown, Vungle.Shown, AdColony.Ads.Shown, AppLovin.Shown));
         Assert.False(p.IsRewardedVideoShowing);
         Advertisement.LoadFails = true;            // no queued network ready, though AdMob (not queued) is
         Assert.True(p.IsRewardedVideoLoaded);
         p.ShowRewardedVideoAd(got.Add);
-        Assert.Equal(2, AllShown);
+        Assert.Equal(4, AllShown);
         Assert.False(p.IsRewardedVideoShowing);
     }
 

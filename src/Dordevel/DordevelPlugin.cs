@@ -156,7 +156,7 @@ namespace Dordevel
                         interstitialQueueList[index] = (AdNetwork)network;
                     }
 
-					_interstitial = new DordevelInterstitialWrapper (_dordevelAds, OnInterstitialAdClosed, interstitialQueueList);
+					_interstitial = new DordevelInterstitialWrapper (_dordevelAds, () => OnInterstitialAdClosed?.Invoke(), interstitialQueueList);
 					_interstitial.Load ();
 				}
                 

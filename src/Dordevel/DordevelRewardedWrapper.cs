@@ -121,6 +121,7 @@ namespace Dordevel
                     // AdColony zones are ignored.
                     if (adcolonyRewarded == _adcolonyRewarded)
 					{
+                        IsShowing = false;
                         _adcolonyRewarded = null;
                         AdColony.Ads.RequestInterstitialAd(AdcolonySettings.Instance.AdcolonyRewardedId, null);
 					}
@@ -270,7 +271,10 @@ namespace Dordevel
             else if (message.Contains("LOADREWARDEDFAILED"))
                 Debug.Log("AppLovin rewarded failed to load");
             else if (message.Contains("HIDDENREWARDED"))
+            {
+                IsShowing = false;
                 AppLovin.LoadRewardedInterstitial();
+            }
         }
 
         #region Vungle
