@@ -17,7 +17,6 @@ namespace Example
 
         public static void Main(string[] args)
         {
-            Host.Reset();
             Scenes.Register();
             var first = args.Length > 0 ? args[0] : "Start";
             Constants.currentScene = Math.Max(0, Array.IndexOf(Constants.missionScenes, first));

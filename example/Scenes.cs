@@ -112,13 +112,11 @@ namespace Example
             loading.SetActive(false);
             Btn("ShopButton", ui, () => ShopWindow.ShowMoney());
             Btn("PremiumButton", ui, () => ShopWindow.ShowPremium());
-            Btn("FuelButton", ui, () => EndFuelWindow.Show());
+            Btn("FuelButton", ui, () => ShopWindow.ShowFuel());
             Btn("CardsButton", ui, CardsWindow.Show);
-            for (int i = 0; i < Constants.missionScenes.Length; i++)
-            {
-                int n = i;
-                Btn("Play" + (i + 1), ui, () => { Constants.currentScene = n; loading.SetActive(true); });
-            }
+            var start = ui.gameObject.AddComponent<MissionStart>();
+            start.loading = loading.GetComponent<SceneLoading>();
+            for (int i = 0; i < Constants.missionScenes.Length; i++) Btn("Play" + (i + 1), ui, start, "Play", i);
         }
 
         static GameObject TopBar()

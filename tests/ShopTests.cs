@@ -85,18 +85,21 @@ public class ShopTests
     }
 
     [Fact]
-    public void EndFuelWindowShowsMissingFuelAndCloses()
+    public void PlayWithTooLittleFuelShowsMissingFuel_WithEnoughTakesIt()
     {
         PlayerInfo.Set("CurrentFuel", 3);
-        bool closed = false;
-        EndFuelWindow.Show(() => closed = true);
+        Click("Play2");
         Host.Step();
         Assert.Equal("Not enough fuel: 2 missing", GameObject.Find("FuelTitle").GetComponent<Text>().text);
         Assert.Contains("Analytics: end_fuel_show", Host.Logs);
         Click("FuelClose");
-        Assert.True(closed);
         Assert.Null(GameObject.Find("FuelPopup"));
         Assert.Contains("Analytics: end_fuel_close", Host.Logs);
+        Assert.Null(Object.FindObjectOfType<SceneLoading>());
+        PlayerInfo.Set("CurrentFuel", 7);
+        Click("Play2");
+        Assert.Equal((2, 1), (PlayerInfo.Get(PlayerInfo.Param.CurrentFuel), Constants.currentScene));
+        Assert.NotNull(Object.FindObjectOfType<SceneLoading>());
         HangarTests.AssertClean();
     }
 

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): the host side, i.e. what the Unity player does around the scripts.
 // Host is the one API the example and the tests drive the stand-in with:
 //   Host.Reset()                                   destroy everything (DontDestroyOnLoad objects and assets too),
-//                                                  clear scenes, prefabs, PlayerPrefs, input, time, logs, labels
+//                                                  clear scenes, prefabs, PlayerPrefs, input, time, logs, labels;
+//                                                  persistentDataPath moves into the build output (the player's
+//                                                  saved PlayerPrefs are neither read nor written)
 //   Host.RegisterScene(name, Action build)         a scene: build makes its objects; Awake/OnEnable wait until it returns
 //   Host.RegisterPrefab(path, Func<GameObject>)    an asset for Resources.Load(path), built on first load, never live
 //   Host.Build(Action build)                       run build with Awake/OnEnable deferred to its end (as a scene file)
@@ -59,6 +61,7 @@ namespace UnityEngine
             live.Clear(); destroys.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear(); pending.Clear();
             scenes.Clear(); prefabs.Clear(); built.Clear(); Resources.cache.Clear();
             Logs.Clear(); GUI.ClearRecords(); PlayerPrefs.DeleteAll();
+            Application.persistentFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "persistent");
             defer = assetBuild = 0; pendingScene = null; SceneManager.active = "";
             Input.Clear(); Time.Clear();
         }

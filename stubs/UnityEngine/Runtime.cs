@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Time, Input + KeyCode, Screen, Application, Debug, PlayerPrefs
-// (in memory), ScriptableObject and the script attributes. Values the player would supply are set through Host.
+// (saved to one file), ScriptableObject and the script attributes. Values the player would supply are set through Host.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -77,8 +78,9 @@ namespace UnityEngine
         public static string dataPath { get; internal set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string identifier { get; internal set; } = "com.example.game";
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
-        // A folder that exists, as Unity's always does.
-        public static string persistentDataPath => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "unity-persistent", identifier)).FullName;
+        // A folder that exists, as Unity's always does; Host.Reset moves it into the build output, away from the player's.
+        internal static string persistentFolder;
+        public static string persistentDataPath => Directory.CreateDirectory(persistentFolder ?? Path.Combine(Path.GetTempPath(), "unity-persistent", identifier)).FullName;
         public static bool isPlaying => true;
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         public static void Quit() => Debug.Log("Application.Quit");
@@ -127,9 +129,23 @@ namespace UnityEngine
         public static void LogException(Exception e, Object context) => LogException(e);
     }
 
+    // Save writes every value to PlayerPrefs.json under Application.persistentDataPath; a new run reads it back on first use.
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> data = new Dictionary<string, object>();
+        static Dictionary<string, object> loaded;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        static Dictionary<string, object> data => loaded ??= Load();
+        static Dictionary<string, object> Load()
+        {
+            var d = new Dictionary<string, object>();
+            if (File.Exists(FilePath))
+                foreach (var p in System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)))
+                {
+                    var v = p.Value.Substring(1);
+                    d[p.Key] = p.Value[0] == 'i' ? int.Parse(v, CultureInfo.InvariantCulture) : p.Value[0] == 'f' ? float.Parse(v, CultureInfo.InvariantCulture) : v;
+                }
+            return d;
+        }
         static T Get<T>(string key, T def) => data.TryGetValue(key, out var v) && v is T t ? t : def;
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
@@ -139,8 +155,13 @@ namespace UnityEngine
         public static void SetString(string key, string value) => data[key] = value;
         public static bool HasKey(string key) => data.ContainsKey(key);
         public static void DeleteKey(string key) => data.Remove(key);
-        public static void DeleteAll() => data.Clear();
-        public static void Save() { }
+        public static void DeleteAll() => loaded = new Dictionary<string, object>();
+        public static void Save() => File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(data.ToDictionary(p => p.Key, p => p.Value switch
+        {
+            int i => "i" + i.ToString(CultureInfo.InvariantCulture),
+            float f => "f" + f.ToString(CultureInfo.InvariantCulture),
+            _ => "s" + p.Value
+        })));
     }
 
     public class ScriptableObject : Object
