@@ -13,7 +13,7 @@ namespace Example
     public static class Program
     {
         static Dictionary<Text, string> shown = new Dictionary<Text, string>(ReferenceEqualityComparer.Instance);
-        static string scene;
+        static string scene, cameras = "";
 
         public static void Main(string[] args)
         {
@@ -56,10 +56,12 @@ namespace Example
             catch (Exception x) { Debug.LogException(x.InnerException ?? x); }
         }
 
-        // The scene when it changed, then the texts that are new on screen or changed since the last print.
+        // The scene and the active cameras when they changed, then the texts that are new on screen or changed since the last print.
         static void PrintTexts()
         {
             if (scene != SceneManager.GetActiveScene().name) Console.WriteLine("[scene] " + (scene = SceneManager.GetActiveScene().name));
+            var active = string.Join(",", Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<Camera>(), c => c.name));
+            if (active != cameras) Console.WriteLine("[camera] " + (cameras = active));
             var now = new Dictionary<Text, string>(ReferenceEqualityComparer.Instance);
             foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
             {

@@ -236,7 +236,8 @@ namespace Example
             ui.joystick = Make<Joystick>("Joystick", ui.controls.transform);
             ui.joystick.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
             ui.joystick.transform.position = new Vector3(150, 150, 0);
-            var switchBtn = Btn("Switch", ui.controls.transform).gameObject;
+            var switchBtn = Btn("Switch", ui.controls.transform, ui.SwitchWeapon).gameObject;
+            Btn("CameraButton", ui.controls.transform, cam.ToggleCam);
             ui.message = Make<Text>("Message", t);
             ui.healthBar = Make<Image>("Health", t);
             ui.weaponIcon = Make<Image>("WeaponIcon", t);
@@ -286,9 +287,10 @@ namespace Example
             mc.screenTpl = Resources.Load<GameObject>("ResultBonus"); mc.screenCards = Resources.Load<GameObject>("ResultCards");
             mc.gameObject.SetActive(false);
             var mf = Make<MissionFailController>("MissionFail", t);
-            mf.showVideoButton = Btn("VideoButton", mf.transform).gameObject;
+            mf.showVideoButton = Btn("VideoButton", mf.transform, world.RestartWithVideo).gameObject;
             Btn("FailHangar", mf.transform, world.GoHangar);
             mf.gameObject.SetActive(false);
+            world.missionFail = mf;
 
             Vector3[] at = { new Vector3(0, 50, 500), new Vector3(200, 60, 600), new Vector3(0, 50, 0), new Vector3(100, 50, 100), new Vector3(0, 0, 0) };
             var pts = at.Select((p, i) => At("Point" + (i + 1), p).transform).ToArray();

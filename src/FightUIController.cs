@@ -72,6 +72,24 @@ public class FightUIController : IFightUI
         healthBar.fillAmount = drone.GetParam(DroneParam.Health) / drone.GetParam(DroneParam.MaxHealth);
         weaponIcon.sprite = weaponButtons[(int)weapon];
         ammoText.text = ammo[(int)weapon].ToString();
+        if (inventory != null && weapon != Constants.Weapons.None)
+            inventory.Refresh();
+    }
+
+    // The Switch button: the next weapon in Constants.Weapons order that has ammo, wrapping round past None.
+    public void SwitchWeapon()
+    {
+        int count = ammo.Length - 1;
+        for (int i = 1; i <= count; ++i)
+        {
+            int next = ((int)weapon - 1 + i) % count + 1;
+            if (ammo[next] > 0)
+            {
+                SetWeapon((Constants.Weapons)next);
+                UpdateUI();
+                return;
+            }
+        }
     }
 
     public override void PauseGame()

@@ -45,4 +45,10 @@ public class Joystick : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoint
     {
         value = Vector2.zero;
     }
+
+    // A hidden stick gets no pointer up, so it lets go here.
+    void OnDisable()
+    {
+        value = Vector2.zero;
+    }
 }

@@ -18,6 +18,7 @@ public class WorldManager : MonoBehaviour
     public BonusesManager bonuses;
     public MissionController missionController;
     public ExplosionManager explosions;
+    public MissionFailController missionFail;
 
     List<GameObject> enemies = new List<GameObject>();
     bool ready;
@@ -33,6 +34,8 @@ public class WorldManager : MonoBehaviour
         instance = this;
         isTutorial = GetComponent<ITutorialContoller>() != null;
         drone.InitDrone(PlayerInfo.GetDroneInfo(isTutorial));
+        // The video's health bonus is for the one restart it paid for.
+        restartHealthBonus = false;
         drone.SetJoystick(fightUI);
         droneCamera.SetDrone(drone);
     }
@@ -84,7 +87,7 @@ public class WorldManager : MonoBehaviour
         explosions.Make(type, position, scale);
     }
 
-    // A drone with no health left explodes and is destroyed.
+    // A drone with no health left explodes and leaves play; the fail screen shows.
     public void DroneHit(float damage)
     {
         float health = drone.MakeDamage(damage);
@@ -92,7 +95,8 @@ public class WorldManager : MonoBehaviour
         if (health <= 0)
         {
             MakeExplosion(ExplosionManager.Explosion.Cloud, drone.GetPosition(), Vector3.one * 3);
-            Destroy(drone.gameObject);
+            drone.gameObject.SetActive(false);
+            missionFail.gameObject.SetActive(true);
         }
     }
 
@@ -111,5 +115,17 @@ public class WorldManager : MonoBehaviour
     public void GoHangar()
     {
         SceneManager.LoadScene("UI");
+    }
+
+    // The fail screen's video button: a rewarded video restarts this mission with the health bonus.
+    public void RestartWithVideo()
+    {
+        Dordevel.DordevelLocator.getPlugin().ShowRewardedVideoAd(rewarded =>
+        {
+            if (!rewarded)
+                return;
+            restartHealthBonus = true;
+            SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+        });
     }
 }

@@ -31,6 +31,13 @@ public class AdPluginTests : IDisposable
     {
         Host.Reset();
         Host.DataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        FreshSdks();
+        typeof(EvvovioAdsController).GetField("_isBannerShown", Any).SetValue(null, true);
+    }
+
+    // What the plugin and each SDK keep per process: each test starts as a fresh app.
+    internal static void FreshSdks()
+    {
         TokenInformation.CurrentInstance = null;
         StandInAd.LoadFails = AdSettings.LoadFails = Vungle.LoadFails = AdColony.Ads.LoadFails = AppLovin.LoadFails = Advertisement.LoadFails = DordevelAds.LoadFails = false;
         RewardBasedVideoAd.Rewarded = Vungle.CompletedView = AppLovin.RewardApproved = true;
@@ -40,11 +47,9 @@ public class AdPluginTests : IDisposable
         DordevelAds.ButtonText = "Dordevel Ads";
         AdColony.Ads.RewardedZones.Clear();
         DordevelAds.Events.Clear();
-        // What an SDK keeps per process: each test starts as a fresh app.
         typeof(Tapjoy).GetProperty("IsConnected").SetValue(null, false);
         typeof(Advertisement).GetProperty("isInitialized").SetValue(null, false);
         ((HashSet<string>)typeof(Vungle).GetField("available", Any).GetValue(null)).Clear();
-        typeof(EvvovioAdsController).GetField("_isBannerShown", Any).SetValue(null, true);
     }
 
     public void Dispose()

@@ -2,6 +2,7 @@
 // inventory panel and tilt calibration, run in the example's mission scenes.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
@@ -13,6 +14,7 @@ static class Fight
     public static void Reset()
     {
         Host.Reset();
+        AdPluginTests.FreshSdks();
         Constants.currentScene = 0;
         WorldManager.restartHealthBonus = false;
     }
@@ -87,16 +89,26 @@ public class FightTests
     }
 
     [Fact]
-    public void MissionStart_OutsideTutorialsFliesTheChosenDroneWithTheRestartBonus()
+    public void MissionStart_OutsideTutorialsFliesTheChosenDrone_ARewardedVideoOnTheFailScreenRestartsWithTheBonusOnce()
     {
         PlayerPrefs.SetFloat("currentdrone", 8);
-        WorldManager.restartHealthBonus = true;
         var w = Fight.Mission(2);
         Assert.False(WorldManager.isTutorial);
         Assert.Equal(700, w.drone.GetComponent<DronePhysics>().Speed);
-        Assert.Equal(300, w.drone.GetParam(DroneParam.Health));
-        Assert.Equal(300, w.drone.GetParam(DroneParam.MaxHealth));
         Assert.False(w.UI().joystick.hasTarget);
+        Dordevel.DordevelLocator.getPlugin().Init();
+        w.DroneHit(200);
+        Host.Run(0.6f);
+        var video = w.missionFail.showVideoButton;
+        Advertisement.Result = ShowResult.Skipped;
+        Fight.Tap(video);                          // Unity Ads, skipped: the fail screen stays
+        Host.Step();
+        Assert.True(w != null && video.activeInHierarchy);
+        Fight.Tap(video);                          // Tapjoy: rewarded
+        Host.Run(0.1f);
+        Assert.Equal((300f, 300f), (WorldManager.instance.drone.GetParam(DroneParam.Health), WorldManager.instance.drone.GetParam(DroneParam.MaxHealth)));
+        Assert.Equal(200, Fight.Mission(2).drone.GetParam(DroneParam.MaxHealth));
+        Fight.Clean();
     }
 
     [Fact]
@@ -125,7 +137,7 @@ public class FightTests
         w.droneCamera.ToggleCam();
         w.DroneHit(200);
         Host.Step();
-        Assert.True(w.GetDrone() == null);
+        Assert.True(!w.drone.gameObject.activeSelf && w.missionFail.gameObject.activeSelf);
         Assert.Equal(CamType.Main, w.droneCamera.GetCurrentCam());
         Host.Run(0.5f);
         Fight.Clean();
@@ -154,7 +166,7 @@ public class FightTests
     {
         var w = Fight.Mission(2);
         var cam = w.droneCamera;
-        cam.ToggleCam();
+        Fight.Tap(GameObject.Find("CameraButton"));
         var front = cam.GetCamera();
         Assert.Equal((CamType.Front, 0f, true), (cam.GetCurrentCam(), front.depth, front.gameObject.activeSelf));
         cam.ToggleCam();

@@ -30,15 +30,15 @@ public class TutorialTests
         Host.Run(5.1f);
         Assert.True(ui.controls.activeSelf && ui.tutorial.gameObject.activeSelf && !stick.hasTarget);
         Assert.Equal(Localizator.s("tutorial_fight_1"), ui.tutorial.text.text);
+        Assert.Contains("stick", ui.tutorial.text.text);
         var held = w.drone.GetPosition();
         Host.Run(0.5f);
         Assert.Equal(held, w.drone.GetPosition());
         stick.OnDrag(new PointerEventData { position = (Vector2)stick.transform.position + Vector2.right * 500 });
         Assert.Equal(1, stick.value.x, 3);
         Assert.False(ui.tutorial.gameObject.activeSelf);
-        stick.OnPointerUp(new PointerEventData());
-        Host.Run(2.5f);
-        Assert.True(stick.hasTarget && !ui.controls.activeSelf);
+        Host.Run(2.5f);                            // still held when the controls hide: let go
+        Assert.True(stick.hasTarget && !ui.controls.activeSelf && stick.value == Vector2.zero);
         Assert.Equal(t.point1.position, stick.target);
 
         Host.Run(22);
@@ -54,6 +54,7 @@ public class TutorialTests
         Assert.Equal(0, ui.GetAmmo()[(int)Constants.Weapons.Bomb]);
         Assert.Equal(Localizator.s("tutorial_fight_3"), ui.tutorial.text.text);
         Fight.Tap(t.switchBtn);
+        Assert.Equal("10", ui.ammoText.text);
         Assert.Equal(Localizator.s("tutorial_fight_4"), ui.tutorial.text.text);
         Object.Destroy(t.helicopter);
         Host.Run(0.6f);
@@ -97,7 +98,9 @@ public class TutorialTests
         Assert.Equal(30, ui.GetAmmo()[(int)Constants.Weapons.AirSupport]);
         Assert.True(ui.controls.activeSelf && !ui.joystick.hasTarget);
         Assert.Equal(Localizator.s("tutorial_chooseair"), ui.tutorial.text.text);
+        Assert.Equal(ui.inventory.NormalColor, ui.inventory.FieldsParent.GetChild(6).GetComponent<UnityEngine.UI.Image>().color);
         Fight.Tap(t.switchBtn);
+        Assert.Equal("30", ui.ammoText.text);
         Assert.Equal(Localizator.s("tutorial_setmarker"), ui.tutorial.text.text);
         Host.Run(1);
         Assert.True(ui.tutorial.gameObject.activeSelf);
