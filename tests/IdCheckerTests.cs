@@ -73,6 +73,8 @@ public class IdCheckerTests : IDisposable
         Assert.Equal(expected, Enum.GetValues<TokenType>().ToDictionary(t => t, DordevelIDChecker.GetTokenByType));
         Assert.Equal(("flurry-id", "amplitude-api-key", ""),
             (TokenInformation.GetTokenByName("Flurry"), TokenInformation.GetTokenByName("Amplitude"), TokenInformation.GetTokenByName("Facebook")));
+        TokenInformation.CurrentInstance = Info("amp-4", Platform("ios", "b", "i", "r", "f", "u"));
+        Assert.Equal(("amp-4", ""), (DordevelIDChecker.GetTokenByType(TokenType.Amplitude), DordevelIDChecker.GetTokenByType(TokenType.Unity)));
     }
 
     [Fact]

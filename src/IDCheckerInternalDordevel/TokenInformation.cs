@@ -141,11 +141,11 @@ namespace IDCheckerInternalDordevel
         {
             var data = GetBundleData();
             Debug.LogFormat("tokenData = {0}", data);
-            Debug.LogFormat("tokenData.Tokens = {0}", data.Tokens);
+            Debug.LogFormat("tokenData.Tokens = {0}", data?.Tokens);
 
             // AmplitudeID is not a per-platform token, so it falls back to the application-level
-            // value.
-            if (data.Tokens.ContainsKey(type))
+            // value, also when the set has no entry for this platform.
+            if (data != null && data.Tokens.ContainsKey(type))
             {
                 return data.Tokens[type];
             }
@@ -159,7 +159,7 @@ namespace IDCheckerInternalDordevel
 
         /// <summary>
         /// Returns the first entry for the current platform, or null when there is none;
-        /// GetTokenByName then throws on the null.
+        /// GetTokenByName then gives only the AmplitudeID.
         /// </summary>
         public static TokenData GetBundleData()
         {
