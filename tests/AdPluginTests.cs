@@ -153,6 +153,13 @@ public class AdPluginTests : IDisposable
     }
 
     [Fact]
+    public void Start_QueueWithoutAllThreeKeys_BuiltInQueue()
+    {
+        Ready(Make(Serve("{\"banners\":[1]}", new List<string>())));
+        Assert.Contains("Rewarded queue = UnityAds,Tapjoy,Applovin,Adcolony,Vungle,Admob,", Host.Logs);
+    }
+
+    [Fact]
     public void Interstitial_QueueOrder_ExcludeSkipsOnce_ClosedFromDordevelAndAdmob_ToLateListenersToo()
     {
         var closed = 0;
@@ -305,7 +312,9 @@ public class AdPluginTests : IDisposable
     {
         var got = new List<bool>();
         var admob = new DordevelRewardedAds();
+        StandInAd.LoadFails = true;                // a failed load is asked again
         admob.Init("admob-unit-7", "unity-7", "tester");
+        StandInAd.LoadFails = false;
         Assert.True(admob.IsLoaded());
         admob.ShowRewardedVideoAd(got.Add);
         Assert.Empty(got);
@@ -332,12 +341,12 @@ public class AdPluginTests : IDisposable
         admob.Init("admob-unit-7", "", "tester");
         admob.ShowRewardedVideoAd(got.Add);
         admob.OnUpdate();
-        Assert.Equal(new[] { false }, got);
+        Assert.Equal(new[] { false, false }, got);
         Assert.False(unity.IsRewardedVideoShowing() || admob.IsRewardedVideoShowing());
         RewardBasedVideoAd.Rewarded = true;
         admob.ShowRewardedVideoAd(got.Add);
         admob.OnUpdate();
-        Assert.Equal(new[] { false, true }, got);
+        Assert.Equal(new[] { false, false, true }, got);
     }
 
     [Fact]

@@ -223,6 +223,9 @@ public class HangarTests
         Click("PopupButton2");
         Assert.Equal("later", got);
         Assert.False(Popup.IsVisible());
+        PopupBuilder.Create().SetFirstButton("A", () => PopupBuilder.Create().SetText("B").Show()).Show();
+        Click("PopupButton1");
+        Assert.Equal((true, "B"), (Popup.IsVisible(), popup.text.text));
         AssertClean();
     }
 
@@ -246,6 +249,11 @@ public class HangarTests
         Click("PopupBackground");
         Assert.Equal(2, closed);
         Assert.False(Popup.IsVisible());
+        builder.SetCanBackgroundClose(false).Show();
+        Click("PopupBackground");
+        Assert.True(Popup.IsVisible());
+        Click("PopupClose");
+        Assert.Equal(3, closed);
     }
 
     [Fact]
@@ -253,6 +261,7 @@ public class HangarTests
     {
         Example.Scenes.Register();
         bool closed = false;
+        PopupBuilder.Create().SetFirstButton("A").SetSecondButton("B").Show(); // hides the close button
         PopupBuilder.Create().SetFirstButton("Yes", () => { }).SetSecondButton("No", () => { })
             .SetCloseButton(true, () => closed = true).Show();
         Assert.Equal(0f, Object.FindObjectOfType<Popup>().button1.GetComponent<RectTransform>().pivot.x);

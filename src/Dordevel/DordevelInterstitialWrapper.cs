@@ -187,7 +187,7 @@ namespace Dordevel {
                 Advertisement.Show(UNITY_ADS_ZONE00);
                 return true;
             }
-            if (network == AdNetwork.Adcolony && _adcolonyEnabled && _adcolonyInterstitial != null)
+            if (network == AdNetwork.Adcolony && _adcolonyEnabled && _adcolonyInterstitial != null && !_adcolonyInterstitial.Expired)
             {
                 AdColony.Ads.ShowAd(_adcolonyInterstitial);
                 return true;

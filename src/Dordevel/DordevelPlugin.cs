@@ -98,10 +98,12 @@ namespace Dordevel
             Debug.Log("Begin load queue");
             yield return www;
             
-            // An empty or failed response keeps the built-in default queue JSON.
-            if(www.text != null){
+            // An empty or failed response, or one without the three queues, keeps the built-in
+            // default queue JSON.
+            if(string.IsNullOrEmpty(www.error) && www.text != null){
                 var result = www.text;
-                if (!string.IsNullOrEmpty(result)){
+                var queues = Ads.Json.Deserialize(result) as Dictionary<string, object>;
+                if (!string.IsNullOrEmpty(result) && queues != null && Array.TrueForAll(new[]{"interstitials", "banners", "rewarded"}, key => queues.ContainsKey(key) && queues[key] is List<object>)){
                     _queueJson = result;
                 }
             }

@@ -24,6 +24,7 @@ namespace Dordevel{
         private string _testerId;
 
         private Action<bool> _callback;
+        private bool _loadFailed;
         private Queue<Action> _callbacks = new Queue<Action>();
 
         public DordevelRewardedAds(){
@@ -51,6 +52,10 @@ namespace Dordevel{
         public bool IsLoaded() {
 			if (_isAdmobMediationEnabled) {
                 Debug.Log("_isAdmobMediationEnabled");
+                // A failed load is requested again when the game next asks for an ad.
+                if(_loadFailed){
+                    RequestRewardBasedVideo (false);
+                }
                 if(_rewardBasedVideo != null){
                     return _rewardBasedVideo.IsLoaded ();
                 }
@@ -83,6 +88,7 @@ namespace Dordevel{
                 }
             }
 			_request = requestBuilder.Build ();
+            _loadFailed = false;
 
             _rewardBasedVideo.LoadAd (_request, _admobUnitId);
         }
@@ -131,6 +137,13 @@ namespace Dordevel{
 		}
 
         void HandleRewardBasedVideoClosed (object sender, EventArgs args) {
+            // Still showing means no reward came: the caller hears false through OnUpdate.
+            var callback = _callback;
+            if (_isRewardedVideoShowing && callback != null) {
+                lock(_callbacks){
+                    _callbacks.Enqueue(() => callback(false));
+                }
+            }
             _isRewardedVideoShowing = false;
             // Reload without handlers, since those stay attached to the shared instance.
             RequestRewardBasedVideo (false);
@@ -141,9 +154,10 @@ namespace Dordevel{
             while (_isRewardedVideoShowing) {
                 try{
                     lock(_callbacks){
-	                    if (_callback != null) {
+	                    var callback = _callback;
+	                    if (callback != null) {
 	                        _callbacks.Enqueue(() => {
-                                    _callback(true);
+                                    callback(true);
 	                            });
 	                    }
 
@@ -159,6 +173,7 @@ namespace Dordevel{
 
         void HandleRewardBasedVideoFailedToLoad (object sender, EventArgs args)  {
             Debug.Log ("Admob rewarded ads failed to load");
+            _loadFailed = true;
         }
 
         public void OnUpdate() {
@@ -174,7 +189,9 @@ namespace Dordevel{
 	                    }
 	                }
                 }
-            }catch(Exception){}
+            }catch(Exception e){
+                Debug.LogException(e);
+            }
         }
     }
 }

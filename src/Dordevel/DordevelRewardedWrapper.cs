@@ -62,6 +62,9 @@ namespace Dordevel
             get {
                 var loaded = false;
 
+                // A failed AdMob load is requested again when the game next asks for an ad.
+                if (_admobEnabled && _admobLoadFailed)
+                    RequestAdmobRewarded(false);
                 loaded |= _admobEnabled && _admobRewarded != null && _admobRewarded.IsLoaded();
                 loaded |= _unityAdsEnabled && UnityEngine.Advertisements.Advertisement.IsReady(UNITY_ADS_ZONE1);
                 loaded |= _unityAdsEnabled && UnityEngine.Advertisements.Advertisement.IsReady(UNITY_ADS_ZONE2);
@@ -239,8 +242,8 @@ namespace Dordevel
                 return true;
             }
 
-            // AdColony is shown without an Expired check, unlike IsLoaded.
-            if (network == AdNetwork.Adcolony && _adcolonyEnabled && _adcolonyRewarded != null)
+            // An expired AdColony ad is passed over, as in IsLoaded.
+            if (network == AdNetwork.Adcolony && _adcolonyEnabled && _adcolonyRewarded != null && !_adcolonyRewarded.Expired)
             {
                 AdColony.Ads.ShowAd(_adcolonyRewarded);
                 return true;
@@ -348,6 +351,7 @@ namespace Dordevel
 
         #region Admobs
         bool _admobEnabled;
+        bool _admobLoadFailed;
         /// <summary>
         /// Request Rewarded On Completed Event
         /// </summary>
@@ -373,6 +377,7 @@ namespace Dordevel
               }
             }
             var request = builder.Build();
+            _admobLoadFailed = false;
 
             // The ad unit comes from the stored token set for the current platform.
             _admobRewarded.LoadAd(request, IDChecker.DordevelIDChecker.GetTokenByType(IDChecker.TokenType.AdMob_Rewarded));
@@ -401,6 +406,7 @@ namespace Dordevel
         private void HandleRewardBasedVideoFailedToLoad(object sender, EventArgs args)
         {
             Debug.Log("Admob rewarded ads failed to load");
+            _admobLoadFailed = true;
         }
         #endregion
 
@@ -417,11 +423,13 @@ namespace Dordevel
                 {
                     lock (_callbacks)
                     {
-                        // With no onComplete set, the reward is dropped silently.
-                        if (_onComplete != null)
+                        // With no onComplete set, the reward is dropped silently. The callback of
+                        // the show that earned it is kept, whatever a later Show sets.
+                        var onComplete = _onComplete;
+                        if (onComplete != null)
                             _callbacks.Enqueue(() =>
                             {
-                                _onComplete.Invoke(true);
+                                onComplete.Invoke(true);
                             });
                         IsShowing = false;
                     }
@@ -455,8 +463,9 @@ namespace Dordevel
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
+				Debug.LogException(e);
 			}
 		}
     }

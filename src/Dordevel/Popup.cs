@@ -209,8 +209,7 @@ using UnityEngine.UI;
 				instance.button2.gameObject.SetActive (true);
 				// In the two-button layout, the close button is hidden unless it was explicitly
 				// enabled.
-				if(!popupBuilder.closeButtonEnabled)
-					instance.closeButton.gameObject.SetActive(false);
+				instance.closeButton.gameObject.SetActive(popupBuilder.closeButtonEnabled);
 				// The ad icon is passed only to the first button.
 				instance.button2.SetText (popupBuilder.button2.label, popupBuilder.button2.valueColor, popupBuilder.button2.icon, popupBuilder.button2.value, false);
 				instance.button1.GetComponent<RectTransform>().pivot = new Vector2(0, instance.button1.GetComponent<RectTransform>().pivot.y);
@@ -257,32 +256,30 @@ using UnityEngine.UI;
 
 			if (id == 1) 
 			{
-				// A button without a callback does nothing and leaves the popup open.
+				// A button without a callback does nothing and leaves the popup open. The popup
+				// hides before the callback runs, so a popup that the callback shows stays.
 				if (popupBuilder.button1 != null && popupBuilder.button1.callback != null)
 				{
-					popupBuilder.button1.callback();
 					Hide ();
+					popupBuilder.button1.callback();
 				}
 			} 
 			else if (id == 2) 
 			{
 				if(popupBuilder.button2 != null && popupBuilder.button2.callback != null)
 				{
-					popupBuilder.button2.callback();
 					Hide ();
+					popupBuilder.button2.callback();
 				}
 			}
 			else if (id == 3) // Close button
 			{
 				if (popupBuilder.button2 == null || popupBuilder.closeButtonEnabled)
 				{
-					if (popupBuilder.canBackgroundClose)
+					Hide ();
+					if (popupBuilder.buttonClose != null && popupBuilder.buttonClose.callback != null)
 					{
-						if (popupBuilder.buttonClose != null && popupBuilder.buttonClose.callback != null)
-						{
-							popupBuilder.buttonClose.callback ();
-						}
-						Hide ();
+						popupBuilder.buttonClose.callback ();
 					}
 				}
 			}
@@ -290,11 +287,14 @@ using UnityEngine.UI;
 			{
 				if (popupBuilder.button2 == null || popupBuilder.closeButtonEnabled)
 				{
-					if (popupBuilder.buttonClose != null && popupBuilder.buttonClose.callback != null)
+					if (popupBuilder.canBackgroundClose)
 					{
-						popupBuilder.buttonClose.callback ();
+						Hide ();
+						if (popupBuilder.buttonClose != null && popupBuilder.buttonClose.callback != null)
+						{
+							popupBuilder.buttonClose.callback ();
+						}
 					}
-					Hide ();	
 				}
 
 			}
