@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Xml;
 using System.IO;
 using System.Linq;
+using System.Globalization;
 
 
 /// <summary>
@@ -14,7 +15,7 @@ public class ApplicationNameXMLParser  {
 	
 	public static string GetNameToField(SystemLanguage lang)
 	{
-        // Empty string when the file has no app_name entry.
+        // Empty string when the file or its app_name entry is missing.
         var App_nameNode = GetApp_nameNode(lang);	
 		if(App_nameNode != null)
 		{
@@ -39,14 +40,16 @@ public class ApplicationNameXMLParser  {
 	}
 
     /// <summary>
-    /// English maps to "values". Other languages add a dash and the first two letters of the enum
-    /// name in lower case, e.g. Russian gives "values-ru". The folder is created but not the file;
+    /// English maps to "values". Other languages add a dash and the language's two-letter code,
+    /// e.g. Russian gives "values-ru" and German "values-de"; a language with no such culture takes
+    /// the first two letters of the enum name in lower case. The folder is created but not the file;
     /// a missing file logs an error and returns null.
     /// </summary>
     public static string GetPathOnAplicationNAmeXML(SystemLanguage lang)
     {
         var langValues = string.Empty;
-        if (lang != SystemLanguage.English) langValues = "-" + lang.ToString().Substring(0, 2).ToLower();
+        var culture = System.Array.Find(CultureInfo.GetCultures(CultureTypes.NeutralCultures), c => c.EnglishName == lang.ToString());
+        if (lang != SystemLanguage.English) langValues = "-" + (culture != null ? culture.TwoLetterISOLanguageName : lang.ToString().Substring(0, 2).ToLower());
         var stringsPathWithLang = string.Format(stringsPath, langValues);
         stringsPathWithLang = Path.Combine(Application.dataPath, stringsPathWithLang);
         Directory.CreateDirectory(Path.GetDirectoryName(stringsPathWithLang));
@@ -66,7 +69,7 @@ public class ApplicationNameXMLParser  {
     public static XmlDocument GetApplicationNameOnXml(SystemLanguage lang)
     {
         var path = GetPathOnAplicationNAmeXML(lang);
-        
+        if (path == null) return null;
         
         XmlDocument xmlDoc = new XmlDocument();
         // With no resolver, loading fetches no external DTDs or entities.
@@ -79,6 +82,7 @@ public class ApplicationNameXMLParser  {
 	public static XmlNode GetApp_nameNode(SystemLanguage lang)
 	{
         var xmlDoc = GetApplicationNameOnXml(lang);
+		if (xmlDoc == null) return null;
 		XmlElement root = xmlDoc.DocumentElement;
         XmlNodeList nodeList = root.GetElementsByTagName("string");
 		var NamesField = FindNodeWithPairAtributeNameValue(nodeList, "name", "app_name");

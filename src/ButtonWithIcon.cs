@@ -74,6 +74,12 @@ public class ButtonWithIcon : MonoBehaviour
 						this.value.GetComponent<RectTransform> ().anchorMin = new Vector2 (0, 0.5f);
 						this.value.GetComponent<RectTransform> ().anchorMax = new Vector2 (0, 0.5f);
 
+						// The content is centred on the button: the label's text ends where the
+						// padding before the icon begins, and the value follows the icon.
+						float textEnd = (GetComponent<RectTransform> ().rect.width - contentSize) / 2 + directivePrefw;
+						this.label.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (textEnd - this.label.GetComponent<RectTransform> ().rect.width, this.label.GetComponent<RectTransform> ().anchoredPosition.y);
+						this.icon.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (textEnd + paddingBeforeIcon, this.icon.GetComponent<RectTransform> ().anchoredPosition.y);
+						this.value.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (textEnd + paddingBeforeIcon + iconWidth + paddingAfterIcon, this.value.GetComponent<RectTransform> ().anchoredPosition.y);
 				}
 		}
 }

@@ -76,6 +76,7 @@ public class DroneCameraController : IDroneCamera {
 	}
 
 	void Update() {
+		if(Target == null) return;
 		CheckArrow ();
 		checkAutoTarget();
 	}
@@ -147,7 +148,7 @@ public class DroneCameraController : IDroneCamera {
 						}
 						// Only one label stays visible: the previously picked label is hidden when
 						// a different one is chosen.
-						if( null != autoTargetLabel && autoTargetLabel != label ) {
+						if( null != autoTargetLabel && autoTargetLabel != label.gameObject ) {
 							autoTargetLabel.SetActive(false);
 						}
 						autoTargetLabel = label.gameObject;
@@ -205,6 +206,7 @@ public class DroneCameraController : IDroneCamera {
 		if (drone != null) {
 			SetPosition(drone.transform.position);
 			Target = drone.transform;
+			Start();
 		}
 		else{
 			drone = null;
@@ -215,8 +217,8 @@ public class DroneCameraController : IDroneCamera {
 
 	public override void SetMainCam() {
 		// Steps through the cycle until the main view is active, so it may switch cameras up to
-		// twice. If the drone is missing, ToggleCam returns early and this loop never ends.
-		for (; currentCam != CamType.Main; ) {
+		// twice. If the drone is missing, ToggleCam would return early, so the loop stops.
+		for (; currentCam != CamType.Main && WorldManager.instance.GetDrone() != null; ) {
 			ToggleCam (); }
 	}
 

@@ -18,9 +18,16 @@ public class EvvovioAdsController : MonoBehaviour
     private void Start()
     {
         // Subscribes before Init so a close raised during initialisation is not missed; the
-        // handler is never removed, so it still refers to this object after it is destroyed.
+        // handler is removed when this screen is destroyed.
         Dordevel.DordevelLocator.getPlugin().OnInterstitialAdClosed += DordevelAds_AdClosed;
         Dordevel.DordevelLocator.getPlugin().Init();
+    }
+
+    private void OnDestroy()
+    {
+        // Only a plugin that still exists is asked, so none is made while the game closes.
+        if (FindObjectOfType<Dordevel.DordevelPlugin>() != null)
+            Dordevel.DordevelLocator.getPlugin().OnInterstitialAdClosed -= DordevelAds_AdClosed;
     }
     #endregion
 

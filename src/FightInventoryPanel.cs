@@ -47,7 +47,8 @@ public class FightInventoryPanel : MonoBehaviour
 
         for (int i = 0; i < _fields.Count; ++i)
         {
-            if (i < ammo.Length)
+            // Ammo slot 0 has no field, so field i shows ammo slot i + 1.
+            if (i < ammo.Length - 1)
             {
                 _fields[i].transform.GetChild(0).GetComponent<Image>().sprite =
                     FightUi.weaponButtons[i + 1];

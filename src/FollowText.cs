@@ -101,11 +101,11 @@ public class FollowText : MonoBehaviour
 
             if (text.alignment == TextAnchor.MiddleLeft || text.alignment == TextAnchor.LowerLeft || text.alignment == TextAnchor.UpperLeft)
             {
-                RT.anchoredPosition = new Vector2(spacing + textRT.anchoredPosition.x, RT.anchoredPosition.y);
+                RT.anchoredPosition = new Vector2(-spacing + textRT.anchoredPosition.x, RT.anchoredPosition.y);
             }
             if (text.alignment == TextAnchor.MiddleRight || text.alignment == TextAnchor.LowerRight || text.alignment == TextAnchor.UpperRight)
             {
-                RT.anchoredPosition = new Vector2(-(m_TextWidth + spacing + textRT.anchoredPosition.x), RT.anchoredPosition.y);
+                RT.anchoredPosition = new Vector2(-(m_TextWidth + spacing) + textRT.anchoredPosition.x, RT.anchoredPosition.y);
             }
         }
     }

@@ -87,10 +87,11 @@ public class HungarInventoryPanel : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Clearing the instance stops Refresh from touching a destroyed panel.
+    /// Clearing the instance stops Refresh from touching a destroyed panel; a newer panel keeps it.
     /// </summary>
     void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+            _instance = null;
     }
 }

@@ -41,7 +41,7 @@ public class ModifiedShadow : Shadow
 
     }
 
-    public void ModifyMesh(VertexHelper vh)
+    public override void ModifyMesh(VertexHelper vh)
     {
         if (!IsActive())
             return;
@@ -52,6 +52,7 @@ public class ModifiedShadow : Shadow
         vh.GetUIVertexStream(verts);
 
         this.ModifyVertices(verts);
+        vh.Clear();
         vh.AddUIVertexTriangleStream(verts);
     }
 

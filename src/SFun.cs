@@ -89,6 +89,7 @@ public class SFun
 				} else {
 						action (true);
 				}
+				www.Dispose ();
 		}
 
 		/// <summary>

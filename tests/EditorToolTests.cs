@@ -47,9 +47,9 @@ public class EditorToolTests : IDisposable
     [Fact]
     public void ApplicationNameXMLParser_MissingFileLogsAndMissingEntryGivesEmpty()
     {
-        Record.Exception(() => ApplicationNameXMLParser.GetNameToField(SystemLanguage.German));
+        Assert.Equal("", ApplicationNameXMLParser.GetNameToField(SystemLanguage.German));
         Assert.Contains("Error: File NotFound", Host.Logs);
-        Assert.True(Directory.Exists(Path.Combine(root, "Plugins/Android/res/values-ge")));
+        Assert.True(Directory.Exists(Path.Combine(root, "Plugins/Android/res/values-de")));
 
         Strings("values", "<string>plain</string><string name=\"app_name\">Drone</string>");
         Assert.Equal("", ApplicationNameXMLParser.GetNameToField(SystemLanguage.English));

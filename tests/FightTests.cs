@@ -187,6 +187,23 @@ public class FightTests
     }
 
     [Fact]
+    public void Camera_WithoutADroneWaits_ThenFollowsTheOneItIsGiven()
+    {
+        var w = Fight.Mission(2);
+        var (drone, cam) = (w.drone, new GameObject("Rig").AddComponent<DroneCameraController>());
+        new GameObject("arrow").transform.SetParent(cam.transform);
+        Host.Step();
+        w.drone = null;
+        cam.SetDrone(null);                        // returns though the main view can't be reached
+        w.drone = drone;
+        cam.SetDrone(drone);
+        var at = Fight.Park(w);
+        Host.Run(5);
+        Assert.True(Vector3.Distance(at, cam.transform.position) < 1);
+        Fight.Clean();
+    }
+
+    [Fact]
     public void Camera_DropsAnAutoTargetLessThan50Ahead()
     {
         var w = Fight.Mission(2);

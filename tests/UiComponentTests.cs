@@ -93,7 +93,7 @@ public class UiComponentTests
     [Fact]
     public void ModifiedShadow_ModifyMesh_RebuildsTheTriangleStreamOnlyWhileActive()
     {
-        var shadow = Add<Image>("Quad").gameObject.AddComponent<ModifiedShadow>();
+        BaseMeshEffect shadow = Add<Image>("Quad").gameObject.AddComponent<ModifiedShadow>(); // as the graphic calls it
         var vh = Triangle();
         vh.AddVert(new Vector3(10, 10), new Color32(255, 255, 255, 255), Vector2.zero);
         vh.AddTriangle(2, 1, 3);
@@ -196,8 +196,8 @@ public class UiComponentTests
     [InlineData(FollowText.Side.Right, TextAnchor.MiddleCenter, 155f, 0f)]
     [InlineData(FollowText.Side.Right, TextAnchor.UpperLeft, 95f, 0f)]
     [InlineData(FollowText.Side.Left, TextAnchor.LowerCenter, 65f, 1f)]
-    [InlineData(FollowText.Side.Left, TextAnchor.MiddleLeft, 15f, 1f)]
-    [InlineData(FollowText.Side.Left, TextAnchor.UpperRight, -95f, 1f)]
+    [InlineData(FollowText.Side.Left, TextAnchor.MiddleLeft, 5f, 1f)]
+    [InlineData(FollowText.Side.Left, TextAnchor.UpperRight, -75f, 1f)]
     public void FollowText_PlacesIconBesideTheText(FollowText.Side side, TextAnchor alignment, float x, float pivotX)
     {
         var rt = FollowSetup(side, alignment, 200).follow.GetComponent<RectTransform>();
@@ -257,13 +257,15 @@ public class UiComponentTests
         var b = IconButton();
         b.value.gameObject.SetActive(false);
         var coin = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
-        b.SetText("Buy", Color.green, coin, "100");
+        (b.GetComponent<RectTransform>().sizeDelta, b.icon.rectTransform.sizeDelta) = (new Vector2(300, 80), new Vector2(20, 20));
+        b.SetText("Buy", Color.green, coin, "100"); // centred: "Buy" (21 wide) ends at 127.5, then 15, icon, 5, "100"
         Assert.True(b.value.gameObject.activeSelf && b.icon.gameObject.activeSelf);
         Assert.Equal(("100", Color.green, TextAnchor.MiddleLeft), (b.value.text, b.value.color, b.value.alignment));
         Assert.Same(coin, b.icon.sprite);
         Assert.Equal(TextAnchor.MiddleRight, b.label.alignment);
         foreach (var rt in new[] { b.label.rectTransform, b.icon.rectTransform, b.value.rectTransform })
             Assert.Equal((new Vector2(0, 0.5f), new Vector2(0, 0.5f)), (rt.pivot, rt.anchorMin));
+        Assert.Equal((127.5f, 142.5f, 167.5f), (b.label.rectTransform.anchoredPosition.x, b.icon.rectTransform.anchoredPosition.x, b.value.rectTransform.anchoredPosition.x));
         Assert.False(b.adsIcon.gameObject.activeSelf);
         Assert.Same(b.allButton, b.GetComponent<Image>().sprite);
     }

@@ -53,14 +53,14 @@ namespace UnityEngine.UI
                 stream.Add(m_Verts[i]);
         }
 
-        // The stream becomes the helper's content: one vertex and one index per entry.
+        // The stream is added after what the helper holds: one vertex and one index per entry.
         public void AddUIVertexTriangleStream(List<UIVertex> verts)
         {
-            Clear();
+            int start = m_Verts.Count;
             for (int i = 0; i < verts.Count; i++)
             {
                 m_Verts.Add(verts[i]);
-                m_Indices.Add(i);
+                m_Indices.Add(start + i);
             }
         }
 
@@ -70,6 +70,9 @@ namespace UnityEngine.UI
     public abstract class BaseMeshEffect : UIBehaviour
     {
         public Graphic graphic { get { return GetComponent<Graphic>(); } }
+
+        // What the graphic calls on each of its mesh effects when it rebuilds its mesh.
+        public abstract void ModifyMesh(VertexHelper vh);
     }
 
     public class Shadow : BaseMeshEffect
@@ -77,5 +80,8 @@ namespace UnityEngine.UI
         public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
         public Vector2 effectDistance = new Vector2(1f, -1f);
         public bool useGraphicAlpha = true;
+
+        // The engine's own drop shadow is not drawn here: the mesh stays as it is.
+        public override void ModifyMesh(VertexHelper vh) { }
     }
 }
