@@ -1,4 +1,4 @@
-// Issue 3: the ad plugin through the stand-in SDKs. QueueURL always points at this machine: a closed port (the request
+// The ad plugin through the stand-in SDKs. QueueURL always points at this machine: a closed port (the request
 // fails: built-in queue) or a one-shot local listener that answers a queue.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 5, cards: CardsWindow's screen and card rules, NewCardWindow.
+// CardsWindow's screen and card rules, NewCardWindow.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 8, job 5: the editor tools read and write their files under a temporary Application.dataPath.
+// The editor tools read and write their files under a temporary Application.dataPath.
 using System;
 using System.IO;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 6, jobs 8-11: the mission's end, card pickups, scene loading and the enemies' radius gizmos.
+// The mission's end, card pickups, scene loading and the enemies' radius gizmos.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

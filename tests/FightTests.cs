@@ -1,4 +1,4 @@
-// Issue 6, jobs 1-5 and 7: the mission scene's start, the drone, its camera, the radar, the fight
+// The mission scene's start, the drone, its camera, the radar, the fight
 // inventory panel and tilt calibration, run in the example's mission scenes.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 5, hangar side: localisation, weapon catalogue, inventory, upgrade line, top panel, popup, weapon list scroll.
+// Localisation, weapon catalogue, inventory, upgrade line, top panel, popup, weapon list scroll.
 using Dordevel;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,4 @@
-// Issue 8, job 4: SFun, the GOStack pools, GetOrAddComponent and Vector2Extension.Rotate.
+// SFun, the GOStack pools, GetOrAddComponent and Vector2Extension.Rotate.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

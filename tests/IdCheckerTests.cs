@@ -1,4 +1,4 @@
-// Issue 4: the ID checker's token set, its local storage (a temp copy of the shipped Resources file) and look-ups.
+// The ID checker's token set, its local storage (a temp copy of the shipped Resources file) and look-ups.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 5, shop and fuel: ShopWindow in the hangar, packs bought through the billing stand-in, the fuel popup.
+// ShopWindow in the hangar, packs bought through the billing stand-in, the fuel popup.
 using System.Linq;
 using Billing;
 using UnityEngine;

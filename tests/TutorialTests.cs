@@ -1,4 +1,4 @@
-// Issue 6, job 6: the tutorials of the example's Mission1, Mission5 and Mission6, driven frame by frame.
+// The tutorials of the example's Mission1, Mission5 and Mission6, driven frame by frame.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;

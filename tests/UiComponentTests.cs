@@ -1,4 +1,4 @@
-// Issue 8, jobs 1-3: the outline effects, TouchButton and the small UI components run in the engine stand-in.
+// The outline effects, TouchButton and the small UI components run in the engine stand-in.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
