@@ -2,20 +2,20 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
+
 /// <summary>
-/// Pool in which an object is free while its GameObject is inactive. objects and gobjects are
-/// parallel lists that share an index.
+/// GameObject-only pool: an object is free while it is inactive.
 /// </summary>
-public class GOStack<T> where T : Component
+public class GOStack
 {
-    private List<T> objects = new List<T>();
-    private List<GameObject> gobjects = new List<GameObject>();
+    private List<GameObject> objects = new List<GameObject>();
     private GameObject template;
+
     public GameObject temp;
 
     /// <summary>
-    /// Pre-creates size inactive copies. With no parent given, they go under a scene object named
-    /// "TempObjects" when one exists.
+    /// Pre-creates size inactive copies, parented to the given object or to "TempObjects" when
+    /// found.
     /// </summary>
     public GOStack(GameObject template, int size = 20, GameObject parent = null)
     {
@@ -27,44 +27,37 @@ public class GOStack<T> where T : Component
         this.template = template;
         for (int i = 0; i < size; i++)
         {
-            GameObject go = GameObject.Instantiate(template);
-            gobjects.Add(go);
-            go.SetActive(false);
-            objects.Add(go.GetComponent<T>());
+            objects.Add(GameObject.Instantiate(template));
+            objects[i].SetActive(false);
             if(temp != null)
-                go.transform.SetParent(temp.transform);
+                objects[i].transform.SetParent(temp.transform);
         }
     }
 
-    /// <summary>
-    /// Deactivating everything returns all objects to the pool. Nothing is destroyed.
-    /// </summary>
     public void Reset()
     {
         for(int i = 0; i<objects.Count; i++)
         {
-            gobjects[i].SetActive(false);
+            objects[i].SetActive(false);
         }
     }
 
     /// <summary>
-    /// Get does not activate its result. The caller must activate it, or the next Get returns the
-    /// same one. When none are free the pool grows by one.
+    /// The caller must activate the result, or it is handed out again. Once every object is active,
+    /// the pool grows by one copy of the template.
     /// </summary>
-    public T Get()
+    public GameObject Get()
     {
         for(int i = 0; i<objects.Count; i++)
         {
-            if(gobjects[i].activeSelf == false)
+            if(objects[i].activeSelf == false)
             {
                 return objects[i];
             }
         }
-        GameObject go = GameObject.Instantiate(template);
-        gobjects.Add(go);
-        objects.Add(go.GetComponent<T>());
+        objects.Add(GameObject.Instantiate(template));
         if (temp != null)
-            gobjects[gobjects.Count - 1].transform.SetParent(temp.transform);
+            objects[objects.Count - 1].transform.SetParent(temp.transform);
         return objects[objects.Count - 1];
     }
 }
