@@ -85,8 +85,7 @@ public class ApplicationNameXMLParser  {
 		if (xmlDoc == null) return null;
 		XmlElement root = xmlDoc.DocumentElement;
         XmlNodeList nodeList = root.GetElementsByTagName("string");
-		var NamesField = FindNodeWithPairAtributeNameValue(nodeList, "name", "app_name");
-		return NamesField;
+		return FindNodeWithPairAtributeNameValue(nodeList, "name", "app_name");
 
 
 	}

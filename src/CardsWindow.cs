@@ -20,7 +20,7 @@ public class CardsWindow : MonoBehaviour
 
 		if (CardsScreen == null) {
 			GameObject prefab = Resources.Load("UI/CardsScreen") as GameObject;
-			CardsScreen = (GameObject)Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
+			CardsScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
 			CardsScreen.name = "CardsScreen";
 			CardsScreen.GetComponent<WindowCardsController>().Init();
             // Hidden one frame later, which gives Init a frame to take effect before the screen is
@@ -112,10 +112,8 @@ public class CardsWindow : MonoBehaviour
 
         // The int Range excludes its maximum: card 1 to 8 and part 1 to 3. Duplicates are
         // possible.
-        int num2 = UnityEngine.Random.Range(1, 9);
-        int numin2 = UnityEngine.Random.Range(1, 4);
-        cardN = num2;
-        cardNIn = numin2;
+        cardN = UnityEngine.Random.Range(1, 9);
+        cardNIn = UnityEngine.Random.Range(1, 4);
 
         // Without missionComplete the rolled card is returned but not added; the caller has to
         // call AddCard.

@@ -80,16 +80,16 @@ public class CircleOutline : ModifiedShadow
         int count = verts.Count;
         int start = 0;
         int sampleCount = this.m_firstSample;
-        float stepX = this.effectDistance.x / (float)this.circleCount;
-        float stepY = this.effectDistance.y / (float)this.circleCount;
+        float stepX = this.effectDistance.x / this.circleCount;
+        float stepY = this.effectDistance.y / this.circleCount;
         for (int i = 1; i <= this.m_circleCount; i++)
         {
-            float x = stepX * (float)i;
-            float y = stepY * (float)i;
+            float x = stepX * i;
+            float y = stepY * i;
             // 2π split evenly over this ring's samples.
-            float angleStep = 6.28318548f / (float)sampleCount;
+            float angleStep = 6.28318548f / sampleCount;
             // Odd rings start half a step round, so copies on neighbouring rings do not line up.
-            float angle = (float)(i % 2) * angleStep * 0.5f;
+            float angle = (i % 2) * angleStep * 0.5f;
             for (int j = 0; j < sampleCount; j++)
             {
                 // After each ApplyShadow, the untouched original block has moved to [end,

@@ -20,7 +20,7 @@ public class EndFuelWindow : MonoBehaviour {
 		instance = this;
 		if (EndFuelScreen == null) {
 			GameObject prefab = Resources.Load("UI/FuelPopup") as GameObject;
-            EndFuelScreen = (GameObject)Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
+            EndFuelScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
             EndFuelScreen.name = "FuelPopup";
 			EndFuelScreen.SetActive(false);
 		}
@@ -39,7 +39,7 @@ public class EndFuelWindow : MonoBehaviour {
         if (EndFuelScreen == null)
         {
             GameObject prefab = Resources.Load("UI/FuelPopup") as GameObject;
-            EndFuelScreen = (GameObject)Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
+            EndFuelScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
             EndFuelScreen.name = "FuelPopup";
             EndFuelScreen.SetActive(false);
         }

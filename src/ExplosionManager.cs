@@ -12,7 +12,7 @@ public class ExplosionManager : MonoBehaviour
 
     public GameObject Make(Explosion type, Vector3 position, Vector3 scale)
     {
-        GameObject go = (GameObject)Instantiate(prefabs[(int)type], position, Quaternion.identity);
+        GameObject go = Instantiate(prefabs[(int)type], position, Quaternion.identity);
         go.transform.localScale = scale;
         return go;
     }

@@ -104,7 +104,7 @@ public class FightUIController : IFightUI
 
     public override void AddLabel(GameObject go, bool isEnemy, bool isCard, bool autotarget)
     {
-        GameObject label = (GameObject)Instantiate(targetLabel);
+        GameObject label = Instantiate(targetLabel);
         label.transform.SetParent(go.transform);
         label.transform.localPosition = Vector3.zero;
         radar.AddTarget(go.transform, isEnemy, isCard, autotarget);

@@ -61,7 +61,7 @@ public class MissionCompleteController : MonoBehaviour
 
 			foreach (BonusesManager.MissionBonus b in WorldManager.instance.bonuses.GetActiveBonuses()) 
 			{
-				GameObject go = (GameObject)Instantiate (screenTpl);
+				GameObject go = Instantiate (screenTpl);
 
 				go.transform.SetParent (panel.transform);
 				go.GetComponent<RectTransform>().anchoredPosition = anchoredPosition;
@@ -75,7 +75,7 @@ public class MissionCompleteController : MonoBehaviour
 			// containing "ResultCards", not by its position.
 			if (!WorldManager.isTutorial && !CardsList.IsAllCardOpened()) 
 			{
-				GameObject cg = (GameObject)Instantiate (screenCards);
+				GameObject cg = Instantiate (screenCards);
 				cg.transform.SetParent (panel.transform);
 				cg.GetComponent<RectTransform>().anchoredPosition = anchoredPosition;
 				cg.GetComponent<RectTransform>().localScale = Vector2.one;

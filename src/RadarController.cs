@@ -37,7 +37,7 @@ public class RadarController : MonoBehaviour
 		{
 			trans = tr;
 
-			GameObject go = (GameObject)Instantiate (tpl);
+			GameObject go = Instantiate (tpl);
 			go.SetActive (true);
 			go.transform.SetParent (parent);
 			icon = go.GetComponent<RectTransform> ();

@@ -21,7 +21,7 @@ public class ShopWindow : MonoBehaviour
 
 		if (ShopScreen == null) {
 			GameObject prefab = Resources.Load("UI/ShopScreen") as GameObject;
-			ShopScreen = (GameObject)Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
+			ShopScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
 			ShopScreen.name = "ShopScreen";
 			ShopScreen.GetComponent<WindowShopController>().Init();
             // Hidden one frame later, which gives Init a frame to take effect before the screen is

@@ -93,7 +93,7 @@ namespace Dordevel {
 					if (ad == _adcolonyInterstitial){
 						// An expiring ad stays assigned until a new one arrives; IsLoaded already
 						// treats it as not ready through Expired.
-						AdColony.Ads.RequestInterstitialAd(ad.ZoneId as string);
+						AdColony.Ads.RequestInterstitialAd(ad.ZoneId);
 					}
 				};
 				AdColony.Ads.RequestInterstitialAd(AdcolonySettings.Instance.AdcolonyInterstitialId);

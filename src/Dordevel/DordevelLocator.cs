@@ -17,7 +17,7 @@ namespace Dordevel
             if (_instance == null)
 			{
                 // Prefers a plugin already in the scene so its serialized settings are used.
-                _instance = UnityEngine.Object.FindObjectOfType<DordevelPlugin>() as DordevelPlugin;
+                _instance = UnityEngine.Object.FindObjectOfType<DordevelPlugin>();
 			}
 	
 			if (_instance == null)

@@ -89,9 +89,7 @@ namespace Dordevel
         IEnumerator GetQueue(Action onComplete){
             
             WWWForm form = new WWWForm();
-            var bundleIdentifier = string.Empty;
-			bundleIdentifier = Application.identifier;
-            form.AddField("bundle", bundleIdentifier);
+            form.AddField("bundle", Application.identifier);
             
             var www = new WWW(QueueURL, form);
             
