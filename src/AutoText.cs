@@ -11,7 +11,7 @@ public class AutoText : MonoBehaviour
     private Text textComp;
     public float letterPause = 0.05f;
     private string[] typeWrite = new string[] { "typewrite1", "typewrite2", "typewrite3" };
-    private int ri;
+    private int soundIndex;
 
     /// <summary>
     /// Adds one character every letterPause seconds. A random typing sound plays whenever the text
@@ -25,8 +25,8 @@ public class AutoText : MonoBehaviour
 
             if(textComp.text.Length % 3 == 0 && this.gameObject.tag.Equals("Nosound") == false)
             {
-                ri = Random.Range(0, typeWrite.Length);
-                Dordevel.SoundManager.Play(typeWrite[ri]);
+                soundIndex = Random.Range(0, typeWrite.Length);
+                Dordevel.SoundManager.Play(typeWrite[soundIndex]);
             }
 
             yield return new WaitForSeconds(letterPause);

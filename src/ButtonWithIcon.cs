@@ -55,8 +55,8 @@ public class ButtonWithIcon : MonoBehaviour
 
 						float width = iconWidth + paddingAfterIcon + this.value.preferredWidth;
 
-						float directivePrefw = this.label.preferredWidth;
-						float contentSize = directivePrefw + width + paddingBeforeIcon + paddingAfterIcon;
+						float labelWidth = this.label.preferredWidth;
+						float contentSize = labelWidth + width + paddingBeforeIcon + paddingAfterIcon;
 
 						this.label.alignment = TextAnchor.MiddleRight;
 						// Label, icon and value are all anchored and pivoted at the left middle,
@@ -76,7 +76,7 @@ public class ButtonWithIcon : MonoBehaviour
 
 						// The content is centred on the button: the label's text ends where the
 						// padding before the icon begins, and the value follows the icon.
-						float textEnd = (GetComponent<RectTransform> ().rect.width - contentSize) / 2 + directivePrefw;
+						float textEnd = (GetComponent<RectTransform> ().rect.width - contentSize) / 2 + labelWidth;
 						this.label.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (textEnd - this.label.GetComponent<RectTransform> ().rect.width, this.label.GetComponent<RectTransform> ().anchoredPosition.y);
 						this.icon.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (textEnd + paddingBeforeIcon, this.icon.GetComponent<RectTransform> ().anchoredPosition.y);
 						this.value.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (textEnd + paddingBeforeIcon + iconWidth + paddingAfterIcon, this.value.GetComponent<RectTransform> ().anchoredPosition.y);

@@ -25,11 +25,11 @@ public class CardsWindow : MonoBehaviour
 			CardsScreen.GetComponent<WindowCardsController>().Init();
             // Hidden one frame later, which gives Init a frame to take effect before the screen is
             // hidden.
-            StartCoroutine(Wt());
+            StartCoroutine(HideNextFrame());
 		}
 	}
 
-    IEnumerator Wt()
+    IEnumerator HideNextFrame()
     {
         yield return null;
         CardsScreen.GetComponent<WindowCardsController>().Hide();
@@ -76,22 +76,22 @@ public class CardsWindow : MonoBehaviour
         // are added again.
         if (orig)
         {
-            bool inPart = false;
-            for (int num = 0; num < CardsList.GetCount(); num++)
+            bool found = false;
+            for (int card = 0; card < CardsList.GetCount(); card++)
             {
                 // Each card has 3 parts.
-                for (int numin = 0; numin < 3; numin++)
+                for (int part = 0; part < 3; part++)
                 {
-                    if(CardsList.GetCard(num+1, numin+1) == 0)
+                    if(CardsList.GetCard(card+1, part+1) == 0)
                     {
-                        cardN = num + 1;
-                        cardNIn = numin + 1;
-                        inPart = true;
+                        cardN = card + 1;
+                        cardNIn = part + 1;
+                        found = true;
                         break;
                     }
                 }
 
-                if (inPart) break;
+                if (found) break;
             }
 
             AddCard(cardN, cardNIn);
@@ -127,7 +127,7 @@ public class CardsWindow : MonoBehaviour
 
     public static bool AddCard(int cardNum, int cardNumIn)
     {
-        bool inDouble = false;
+        bool duplicate = false;
 
         CardsList.SetCard(cardNum, cardNumIn);
         
@@ -135,7 +135,7 @@ public class CardsWindow : MonoBehaviour
         if (CardsList.GetCard(cardNum, cardNumIn) > 1)
         {
             CardsList.SetDuplicateCard(1);
-            inDouble = true;
+            duplicate = true;
         }
         else
         {
@@ -148,7 +148,7 @@ public class CardsWindow : MonoBehaviour
         if (cardNum == 8 && CardsList.IsCardOpened(8))
             PlayerInfo.Set("currentdrone", 8f);
 
-        return inDouble;
+        return duplicate;
     }
 
     public static KeyValuePair<int, int> GetCardNum()

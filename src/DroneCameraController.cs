@@ -132,7 +132,7 @@ public class DroneCameraController : IDroneCamera {
 		// wins.
 		RaycastHit[] hits = Physics.SphereCastAll(Target.position, 20.0f, Target.forward, 500.0f);
 		if( hits.Length > 0 ) {
-			bool flag = false;
+			bool found = false;
 			float dist = 0;
 			for( int i = 0; i < hits.Length; ++i ) {
 				if( WorldManager.instance.IsTarget(hits[i].collider.gameObject) || WorldManager.instance.IsEnemy(hits[i].collider.gameObject)) {
@@ -152,7 +152,7 @@ public class DroneCameraController : IDroneCamera {
 							autoTargetLabel.SetActive(false);
 						}
 						autoTargetLabel = label.gameObject;
-						flag = true;
+						found = true;
 					}
 				}
 			}
@@ -161,13 +161,13 @@ public class DroneCameraController : IDroneCamera {
 			// no label is created for them.
 			if( Constants.currentScene == 5 ) {
 				dist = 0;
-				if( !flag ) {
+				if( !found ) {
 					var list = WorldManager.instance.GetEnemiesGO();
 					for( int i = 0; i < hits.Length; ++i ) {
 						if( list.Contains(hits[i].collider.gameObject) && dist < hits[i].distance ) {
 							dist = hits[i].distance;
 							autoTarget = hits[i].collider.gameObject;
-							flag = true;
+							found = true;
 						}						
 					}
 				}
@@ -182,7 +182,7 @@ public class DroneCameraController : IDroneCamera {
 				// The pick is dropped when nothing matched this frame or when it is less than 50
 				// units ahead in the drone's local forward axis, which also covers anything
 				// behind.
-				if( !flag || relative_pos.z - 50 < 0 ) {
+				if( !found || relative_pos.z - 50 < 0 ) {
 					if( null != autoTargetLabel ) {
 						autoTargetLabel.SetActive(false);
 					}

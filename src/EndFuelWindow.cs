@@ -13,7 +13,7 @@ public class EndFuelWindow : MonoBehaviour {
     /// them.
     /// </summary>
     static System.Action EndFuelClosed;
-    static System.Action onShop1, onShop2, onShop3;
+    static System.Action onShopClosed, onShopBought, onShopFailed;
 
     void Awake()
 	{
@@ -26,13 +26,13 @@ public class EndFuelWindow : MonoBehaviour {
 		}
 	}
 
-    public static void Show(System.Action onClosed = null, System.Action onShop1 = null, System.Action onShop2 = null, System.Action onShop3 = null)
+    public static void Show(System.Action onClosed = null, System.Action onShopClosed = null, System.Action onShopBought = null, System.Action onShopFailed = null)
 	{
         EndFuelClosed = onClosed;
 
-        EndFuelWindow.onShop1 = onShop1;
-        EndFuelWindow.onShop2 = onShop2;
-        EndFuelWindow.onShop3 = onShop3;
+        EndFuelWindow.onShopClosed = onShopClosed;
+        EndFuelWindow.onShopBought = onShopBought;
+        EndFuelWindow.onShopFailed = onShopFailed;
 
         // Creates the screen if Awake has not run, so Show works without an EndFuelWindow
         // instance.
@@ -57,7 +57,7 @@ public class EndFuelWindow : MonoBehaviour {
         SoundManager.Play("click");
 
         // The shop callbacks go to ShopWindow.ShowFuel as close, success and fail.
-        ShopWindow.ShowFuel(onShop1, onShop2, onShop3);
+        ShopWindow.ShowFuel(onShopClosed, onShopBought, onShopFailed);
 
         if (EndFuelScreen != null)
         {

@@ -10,25 +10,25 @@ public class HungarInnerLine : MonoBehaviour {
 
    
     /// <summary>
-    /// num is how many points are complete; valid values are 0 to CompletePoints.Length.
+    /// completed is how many points are complete; valid values are 0 to CompletePoints.Length.
     /// </summary>
-    public void SetComplete(int num, bool isPremium)
+    public void SetComplete(int completed, bool isPremium)
     {
         for (int i = 0; i < CompletePoints.Length; i++)
         {
-            CompletePoints[i].gameObject.SetActive(num > i);
+            CompletePoints[i].gameObject.SetActive(completed > i);
         }
 
         // When all points are complete there is no next slot, so the button stays where it was.
-        if (num < CompletePoints.Length)
+        if (completed < CompletePoints.Length)
         {
-            BuyButton.transform.position = CompletePoints[num].transform.position;
+            BuyButton.transform.position = CompletePoints[completed].transform.position;
         }
 
 
         Vector3 pos;
         // The price sits on the left only when exactly one point is left; premium adds 40 on x.
-        if (num == CompletePoints.Length - 1)
+        if (completed == CompletePoints.Length - 1)
         {
             pos = new Vector3(-74.0f, -23.7f, 0);
         }

@@ -55,9 +55,9 @@ public class HungarInventoryPanel : MonoBehaviour {
         _fields = new List<HungarInventoryField>();
         for(int i = 0; i < FieldsParent.childCount; i++)
         {
-            var panel = FieldsParent.GetChild(i).GetComponent<HungarInventoryField>();
-            if (panel!=null)
-                _fields.Add(panel);
+            var field = FieldsParent.GetChild(i).GetComponent<HungarInventoryField>();
+            if (field!=null)
+                _fields.Add(field);
         }
         Show();
 	}
@@ -82,8 +82,8 @@ public class HungarInventoryPanel : MonoBehaviour {
     {
         if (_instance != null)
         {
-            foreach (var ff in _instance._fields)
-                ff.Refresh();
+            foreach (var field in _instance._fields)
+                field.Refresh();
         }
     }
     /// <summary>

@@ -35,12 +35,12 @@ public static class Localizator
     /// Linear search where the first matching code wins. Russian systems read val[0], every other
     /// language reads val[1].
     /// </summary>
-    public static string s(string s)
+    public static string s(string key)
     {
 
         for (int i = 0; i < translations.Length; i++)
         {
-            if (translations[i].code == s)
+            if (translations[i].code == key)
             {
                 if (Localizator.GetLanguage() == SystemLanguage.Russian)
                     return translations[i].val[0];
@@ -49,7 +49,7 @@ public static class Localizator
                 return translations[i].val[1];
             }
         }
-        return s;
+        return key;
     }
 
     public static void ParseTranslations()

@@ -72,15 +72,15 @@ public class RadarController : MonoBehaviour
 				if (t.trans != null) 
 				{
 					Vector2 targetpos = new Vector2 (t.trans.position.x, t.trans.position.z);
-					Vector2 v2 = targetpos - dronePos;
+					Vector2 offset = targetpos - dronePos;
 
 					// Bearing relative to the drone's heading, in degrees. It is applied as a
 					// rotation of the up vector, so a target dead ahead lands straight up.
-					float a2 = (Mathf.Atan2 (v2.y, v2.x) - Mathf.Atan2 (dronefwd.y, dronefwd.x)) * Mathf.Rad2Deg;
+					float angle = (Mathf.Atan2 (offset.y, offset.x) - Mathf.Atan2 (dronefwd.y, dronefwd.x)) * Mathf.Rad2Deg;
 
 					// The distance is clamped. For example, with borderDistance 200, a target 100
 					// away sits at half the radius, and anything beyond 200 sits on the edge.
-					Vector2 dir = (Vector2Extension.Rotate(Vector2.up, a2) * radius * Mathf.Min(1, v2.magnitude / borderDistance));
+					Vector2 dir = (Vector2Extension.Rotate(Vector2.up, angle) * radius * Mathf.Min(1, offset.magnitude / borderDistance));
 
 					t.icon.anchoredPosition = new Vector2 (dir.x, dir.y / aspect);
 				} 
@@ -97,12 +97,12 @@ public class RadarController : MonoBehaviour
 				if (t.trans != null) 
 				{
 					Vector2 targetpos = new Vector2 (t.trans.position.x, t.trans.position.z);
-					Vector2 v2 = targetpos - dronePos;
+					Vector2 offset = targetpos - dronePos;
 
-					float a2 = (Mathf.Atan2 (v2.y, v2.x) - Mathf.Atan2 (dronefwd.y, dronefwd.x)) * Mathf.Rad2Deg;
+					float angle = (Mathf.Atan2 (offset.y, offset.x) - Mathf.Atan2 (dronefwd.y, dronefwd.x)) * Mathf.Rad2Deg;
 
-					float distance = v2.magnitude / borderDistance;
-					Vector2 dir = (Vector2Extension.Rotate(Vector2.up, a2) * radius * Mathf.Min(1, distance));
+					float distance = offset.magnitude / borderDistance;
+					Vector2 dir = (Vector2Extension.Rotate(Vector2.up, angle) * radius * Mathf.Min(1, distance));
 
 					t.icon.anchoredPosition = new Vector2 (dir.x, dir.y / aspect);
 
@@ -132,11 +132,11 @@ public class RadarController : MonoBehaviour
 				if (t.trans != null) 
 				{
 					Vector2 targetpos = new Vector2 (t.trans.position.x, t.trans.position.z);
-					Vector2 v2 = targetpos - dronePos;
+					Vector2 offset = targetpos - dronePos;
 
-					float a2 = (Mathf.Atan2 (v2.y, v2.x) - Mathf.Atan2 (dronefwd.y, dronefwd.x)) * Mathf.Rad2Deg;
+					float angle = (Mathf.Atan2 (offset.y, offset.x) - Mathf.Atan2 (dronefwd.y, dronefwd.x)) * Mathf.Rad2Deg;
 
-					Vector2 dir = (Vector2Extension.Rotate(Vector2.up, a2) * radius * Mathf.Min(1, v2.magnitude / borderDistance));
+					Vector2 dir = (Vector2Extension.Rotate(Vector2.up, angle) * radius * Mathf.Min(1, offset.magnitude / borderDistance));
 
 					t.icon.anchoredPosition = new Vector2 (dir.x, dir.y / aspect);
 				} 

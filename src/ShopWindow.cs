@@ -26,14 +26,14 @@ public class ShopWindow : MonoBehaviour
 			ShopScreen.GetComponent<WindowShopController>().Init();
             // Hidden one frame later, which gives Init a frame to take effect before the screen is
             // hidden.
-            StartCoroutine(Wt());
+            StartCoroutine(HideNextFrame());
 		}
         // Runs on every Awake, so each new ShopWindow gets references to the shared screen.
         buyer = ShopScreen.GetComponent<BuyerManager>();
         purchaser = ShopScreen.GetComponent<Purchaser>();
     }
 
-    IEnumerator Wt()
+    IEnumerator HideNextFrame()
     {
         yield return null;
         ShopScreen.GetComponent<WindowShopController>().Hide();

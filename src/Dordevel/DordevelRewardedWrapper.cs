@@ -41,14 +41,14 @@ namespace Dordevel
 		{
             // Builds a comma-separated list for the log only, e.g. "Admob,Vungle," with a trailing
             // comma.
-            var str = string.Empty;
+            var names = string.Empty;
 
             for (var i = 0; i < networksQueue.Length; i++)
             {
-                str += networksQueue[i].ToString() + ",";
+                names += networksQueue[i].ToString() + ",";
             }
 
-            Debug.Log("Rewarded queue = " + str);
+            Debug.Log("Rewarded queue = " + names);
 
             _networksQueue = networksQueue;
             _currentNetwork = 0;

@@ -58,30 +58,30 @@ namespace IDCheckerInternalDordevel
 
         public static TokenInformation ParseJSON (string json)
         {
-            var deserialize = Dordevel.Ads.Json.Deserialize (json) as Dictionary<string, object>;
+            var values = Dordevel.Ads.Json.Deserialize (json) as Dictionary<string, object>;
 
             // A response with an "error" key yields null and leaves local storage untouched.
-            if (deserialize.ContainsKey ("error")) {
+            if (values.ContainsKey ("error")) {
                 return null;
             }
 
-            var items = new TokenInformation (json);
-            items.Id = ((Dictionary<string, object>)deserialize ["_id"]) ["$oid"] as string;
-            items.ApplicationName = (string)deserialize ["applicationName"];
-            items.IsCompleted = (bool)deserialize ["isCompleted"];
-            items.AmplitudeID = ((string)deserialize ["amplitudeId"]).Trim(' ');
-            var jsonItems = deserialize ["data"] as List<object>;
-            items.Data = new List<TokenData> ();
+            var info = new TokenInformation (json);
+            info.Id = ((Dictionary<string, object>)values ["_id"]) ["$oid"] as string;
+            info.ApplicationName = (string)values ["applicationName"];
+            info.IsCompleted = (bool)values ["isCompleted"];
+            info.AmplitudeID = ((string)values ["amplitudeId"]).Trim(' ');
+            var jsonItems = values ["data"] as List<object>;
+            info.Data = new List<TokenData> ();
 
             foreach (var jsonItem in jsonItems)
             {
-                items.Data.Add (new TokenData (jsonItem));
+                info.Data.Add (new TokenData (jsonItem));
             }
 
             // A successful parse always overwrites the local token storage.
-            items.Write ();
+            info.Write ();
 
-            return items;
+            return info;
         }
 
         public string ToJSON()
