@@ -16,9 +16,9 @@ namespace IDCheckerInternalDordevel
         {
             _changed = ChangeType.Unchanged;
 
-            // Compares token types 1 through 5 by cast; both sides must contain every one of those
-            // keys, or the dictionary lookup throws.
-            for (var i = 1; i < 6; i++)
+            // Compares token types AdMob_Banner through Unity by cast; both sides must contain every
+            // one of those keys, or the dictionary lookup throws.
+            for (var i = (int)Dordevel.IDChecker.TokenType.AdMob_Banner; i <= (int)Dordevel.IDChecker.TokenType.Unity; i++)
             {
                 Tokens.Add((Dordevel.IDChecker.TokenType)i, _compare(local.Tokens[(Dordevel.IDChecker.TokenType)i], 
                                                                      remote.Tokens[(Dordevel.IDChecker.TokenType)i]));
